@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace JetCode
+{
+	public partial class App : Application {}
+}

@@ -1,0 +1,96 @@
+using StickCode;
+
+namespace JetCode
+{
+	/// <summary>
+	/// Same layout as the 1d model except VL is tested at 1200 µs, EM spans ±2.0 and VE spans ±0.8.
+	/// </summary>
+	public class SiemensCode_ABC6_1e : SiemensCode_ABC6
+	{
+		public static Code.Factory GetFactory() => _Factory;
+		
+		#region internal
+		
+		/// <summary>
+		/// Name matches the 1d model, so the two are told apart only by the factory that is picked.
+		/// </summary>
+		protected SiemensCode_ABC6_1e(string code = null) : base(
+			new CodeData
+			{
+				Name = "SIEMENS.ABC6.1",
+				Parameters = new []
+				{
+					new Parameter.Data
+					{
+						// Range checks: 4.0 is 5 steps of 0.8, 2.0 is 5 of 0.4, 1.4 is 7 of 0.2,
+						// 0.8 is 8 of 0.1.
+						Show = true,
+						Name = "VL",
+						Info1 = "1600 bar",
+						Info2 = "1200 µs",
+						Min = -4.0,
+						Max = 4.0,
+						Step = 0.8,
+						Default = 0.0,
+						Unit = "mm³",
+						Format = "+0.00;-0.00;0.00"
+					},
+					new Parameter.Data
+					{
+						Show = true,
+						Name = "EM",
+						Info1 = "1200 bar",
+						Info2 = "600 µs",
+						Min = -2.0,
+						Max = 2.0,
+						Step = 0.4,
+						Default = 0.0,
+						Unit = "mm³",
+						Format = "+0.00;-0.00;0.00"
+					},
+					new Parameter.Data
+					{
+						Show = true,
+						Name = "LL",
+						Info1 = "250 bar",
+						Info2 = "540 µs",
+						Min = -1.4,
+						Max = 1.4,
+						Step = 0.2,
+						Default = 0.0,
+						Unit = "mm³",
+						Format = "+0.00;-0.00;0.00"
+					},
+					new Parameter.Data
+					{
+						Show = true,
+						Name = "VE",
+						Info1 = "800 bar",
+						Info2 = "160 µs",
+						Min = -0.8,
+						Max = 0.8,
+						Step = 0.1,
+						Default = 0.0,
+						Unit = "mm³",
+						Format = "+0.00;-0.00;0.00"
+					},
+				}
+			}, code)
+		{}
+
+	private static readonly Factory _Factory = new Factory();
+
+	private class Factory : StickCode.Factory
+		{
+			/// <summary>
+			/// Code length and alphabet are the same as the other ABC6 models, so the code alone
+			/// does not pick the model.
+			/// </summary>
+			public override Code.Info GetCodeInfo() => new Code.Info(3*2, SiemensCode_ABC6.Alphabet);
+			
+			public override Code DecodeCode(string code) => new SiemensCode_ABC6_1e(code);
+		}
+		
+		#endregion
+	}
+}
