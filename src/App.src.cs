@@ -1,5 +1,5 @@
 using System.Windows;
-using Code;
+using static JetCode.Code;
 using System.Collections.Generic;
 
 namespace JetCode

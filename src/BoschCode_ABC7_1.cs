@@ -1,5 +1,4 @@
-using StickCode;
-using Code;
+using static JetCode.StickCode;
 
 // CODICE 3f8a78; {0}
 // VERSIONI0.wwzc {1}

@@ -1,5 +1,4 @@
-using StickCode;
-using Code;
+using static JetCode.StickCode;
 
 // CODICE 000000; {0}
 // VERSIONI0.wwzc {1}

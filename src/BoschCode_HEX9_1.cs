@@ -1,5 +1,4 @@
-using StickCode;
-using Code;
+using static JetCode.StickCode;
 
 // CODICE 000000; {0}
 // VERSIONIHY3q.4zt {1}

@@ -6,7 +6,7 @@ namespace JetCode
 	/// <summary>
 	/// Base for one injector code format; subclasses fill Parameters from a decoded code string.
 	/// </summary>
-	public abstract class Code
+	public abstract partial class Code
 	{
 		public abstract class Factory
 		{

@@ -1,4 +1,4 @@
-using StickCode;
+using static JetCode.StickCode;
 
 namespace JetCode
 {
