@@ -270,6 +270,7 @@ public partial class MainWindow : INotifyPropertyChanged
         InitializeComponent();
 
         DataContext = this;
+        InjectorBox.TextFilter = SearchInjector;
 
         var _appTitle = Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyTitleAttribute>().Title;
         var _appVersion = Assembly.GetExecutingAssembly().GetName().Version;
