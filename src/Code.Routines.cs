@@ -43,7 +43,8 @@ namespace JetCode
 		public static class Denso
 		{
 			/// <summary>
-			/// N = 10, then the pressure and time labels of P01 to P10.
+			/// N = 10, then the pressure and time labels of P01 to P10: plain round figures, as this
+			/// version holds no table of the part's own.
 			/// </summary>
 			public class _8966189661_G9CG6 : Routine
 			{
