@@ -87,7 +87,7 @@ namespace System.Windows.Controls
         /// </summary>
         private void UpdateList()
         {
-            var items = ItemsSource?.Cast<object>().ToList() ?? new Collections.Generic.List<object>();
+            var items = ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>();
             if (Selector != null)
                 Selector.ItemsSource = items.Where(item => TextFilter == null || TextFilter(Text ?? "", ValueOf(item))).ToList();
             SelectedItem = items.FirstOrDefault(item => ValueOf(item) == Text);
