@@ -164,9 +164,7 @@ namespace JetCode
                 }
                 set
                 {
-                    // Parsed as float, so a device value is limited to float precision before it
-                    // is stored.
-                    Value = float.Parse(value, CultureInfo.InvariantCulture);
+                    Value = double.Parse(value, CultureInfo.InvariantCulture);
                 }
             }
         }

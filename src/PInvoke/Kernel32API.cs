@@ -73,5 +73,11 @@ namespace PInvoke
         /// </summary>
         public const int ERROR_NO_MORE_ITEMS = 259;
 
+        /// <summary>
+        /// Returned by SetupDiClassGuidsFromName when the buffer holds fewer GUIDs than the class
+        /// name maps to.
+        /// </summary>
+        public const int ERROR_INSUFFICIENT_BUFFER = 122;
+
     }
 }

@@ -182,7 +182,7 @@ namespace PInvoke
         {
             // Starts with a one-element buffer and repeats while the API reports a different
             // required size, so a class name that matches several GUIDs gets a buffer large enough
-            // on the second pass.
+            // on the second pass, and one that matches none gets an empty array.
             int arraysize = 0;
             Guid[] classArray = new Guid[0];
             int requiredSize = 1;
@@ -192,13 +192,21 @@ namespace PInvoke
                 arraysize = requiredSize;
 
                 classArray = new Guid[arraysize];
+                if (arraysize == 0)
+                {
+                    break;
+                }
                 // Passing the first element by reference hands the native call the start of the
                 // whole array, which it fills up to arraysize entries.
                 if (!SetupDiClassGuidsFromName(classname, out classArray[0], arraysize, out requiredSize))
                 {
-                    // A buffer that is too small also makes this call return false, so a class
-                    // with more than one GUID may throw here before the retry can run.
-                    throw new Win32Exception();
+                    // A buffer that is too small also makes this call return false; that case
+                    // goes round again with the required size.
+                    int errorcode = Marshal.GetLastWin32Error();
+                    if (errorcode != Kernel32API.ERROR_INSUFFICIENT_BUFFER)
+                    {
+                        throw new Win32Exception(errorcode);
+                    }
                 }
             }
 

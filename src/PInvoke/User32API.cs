@@ -135,9 +135,8 @@ namespace PInvoke
             devfinter.Size = Marshal.SizeOf(devfinter);
 
             IntPtr devnotification = RegisterDeviceNotification(windowinteraction.Handle, ref devfinter, DEVICE_NOTIFY.WINDOW_HANDLE);
-            // RegisterDeviceNotification returns null on failure, not -1, so this check compares
-            // against a value that failure never produces.
-            if (devnotification == WinAPI.INVALID_HANDLE_VALUE)
+            // RegisterDeviceNotification returns null on failure, not -1.
+            if (devnotification == IntPtr.Zero)
             {
                 throw new Win32Exception();
             }
