@@ -20,7 +20,7 @@ namespace JetCode
         /// </summary>
         protected DelphiCode_C4ISym(CodeData codedata, string code = null) : base(codedata)
         {
-            FooCode = DelphiCode_C3I_2.GetFactory().DecodeCode(code == null ? null : "M7329193TJ79HNRCN4WX");
+            InnerCode = DelphiCode_C3I_2.GetFactory().DecodeCode(code == null ? null : "M7329193TJ79HNRCN4WX");
 
             if (code != null)
             {
@@ -211,7 +211,7 @@ namespace JetCode
 
             // The inner code is serialised first, so an inner encoding failure surfaces before
             // this one.
-            FooCode.ToString();
+            InnerCode.ToString();
 
             try
             {
@@ -284,6 +284,6 @@ namespace JetCode
             return Fields[fieldNo].m;
         }
 
-        Code FooCode;
+        Code InnerCode;
     }
 }

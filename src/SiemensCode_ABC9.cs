@@ -7,7 +7,7 @@ namespace JetCode
 		public const int Length = 9;
 		new public static readonly string Alphabet = "0123456789ABCDEFGHJKLMNPRSTUWXYZ";
 
-		private Code FooCode;
+		private Code InnerCode;
 
 		private struct ParamMapStruct { public int n; public int s; public double m; }
 
@@ -42,7 +42,7 @@ namespace JetCode
 
 		protected SiemensCode_ABC9(CodeData codedata, string code = null) : base(codedata) // Throws InvalidCodeException if code!=null and is invalid
 		{
-			this.FooCode = SiemensCode_ABC6_1a.GetFactory().DecodeCode(code == null ? null : "96FFFF");
+			this.InnerCode = SiemensCode_ABC6_1a.GetFactory().DecodeCode(code == null ? null : "96FFFF");
 
 			if (code != null)
 			{
@@ -73,7 +73,7 @@ namespace JetCode
 
 		public override string ToString()
 		{
-			var foocode = this.FooCode.ToString();
+			this.InnerCode.ToString();
 
 			try
 			{
