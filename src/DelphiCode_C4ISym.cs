@@ -151,7 +151,7 @@ namespace JetCode
             if (bits.Length != 5 * Length)
                 throw new ArgumentOutOfRangeException();
 
-            StringBuilder abc = new StringBuilder(20);
+            StringBuilder abc = new StringBuilder(Length);
 
             for (int pos = 0; pos < Length; pos++)
             {

@@ -85,10 +85,9 @@ namespace JetCode
 	private class Factory : StickCode.Factory
 		{
 			/// <summary>
-			/// Six characters from the shared ABC6 alphabet; 3*2 must match the length the base
-			/// class reads.
+			/// Six characters, the base class's Length, from the shared ABC6 alphabet.
 			/// </summary>
-			public override Code.Info GetCodeInfo() => new Code.Info(3*2, SiemensCode_ABC6.Alphabet);
+			public override Code.Info GetCodeInfo() => new Code.Info(Length, SiemensCode_ABC6.Alphabet);
 			
 			public override Code DecodeCode(string code) => new SiemensCode_ABC6_1d(code);
 		}

@@ -86,7 +86,7 @@ namespace JetCode
 			/// Code length and alphabet are the same as the other ABC6 models, so the code alone
 			/// does not pick the model.
 			/// </summary>
-			public override Code.Info GetCodeInfo() => new Code.Info(3*2, SiemensCode_ABC6.Alphabet);
+			public override Code.Info GetCodeInfo() => new Code.Info(Length, SiemensCode_ABC6.Alphabet);
 			
 			public override Code DecodeCode(string code) => new SiemensCode_ABC6_1e(code);
 		}

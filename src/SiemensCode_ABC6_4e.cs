@@ -85,7 +85,7 @@ namespace JetCode
 			/// <summary>
 			/// Six characters from the shared ABC6 alphabet, as in the other ABC6 models.
 			/// </summary>
-			public override Code.Info GetCodeInfo() => new Code.Info(3*2, SiemensCode_ABC6.Alphabet);
+			public override Code.Info GetCodeInfo() => new Code.Info(Length, SiemensCode_ABC6.Alphabet);
 			
 			public override Code DecodeCode(string code) => new SiemensCode_ABC6_4e(code);
 		}
