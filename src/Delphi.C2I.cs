@@ -1,4 +1,3 @@
-using JetCode;
 using System;
 
 namespace JetCode

@@ -31,8 +31,7 @@ namespace JetCode
             Data = codedata;
             // The parameters are created before any decoding, so a code with no input string still
             // has default values to encode.
-            Parameter[] ps = new Parameter[Data.Parameters.Length];
-            Parameters = ps;
+            Parameters = new Parameter[Data.Parameters.Length];
             for (int i = 0; i < Data.Parameters.Length; i++)
             {
                 Parameters[i] = Data.Parameters[i].MakeParameter();
@@ -84,19 +83,19 @@ namespace JetCode
             // Stays null if the exchange finishes without a RESULT reply.
             string code = null;
 
-            var xml = new StringBuilder();
+            var request = new StringBuilder();
             // The request is "NAME.ENCODE;EXTRA", followed by " value;" for each parameter in
             // order. For example, N=5 followed by three zeros gives " +5; 0; 0; 0;".
-            xml.Append($"{Data.Name}.ENCODE;{Data.ExtraParameters}");
+            request.Append($"{Data.Name}.ENCODE;{Data.ExtraParameters}");
             for (int i = 0; i < Data.Parameters.Length; i++)
             {
                 // Values are formatted with the parameter's Format and the invariant culture, so
                 // the decimal separator is always '.'.
-                xml.AppendFormat(" {0};", ((Parameter)Parameters[i]).StickField);
+                request.AppendFormat(" {0};", ((Parameter)Parameters[i]).StickField);
             }
 
             // Runs synchronously, so ToString blocks on the device and may throw Comm exceptions.
-            Comm.Exchange(xml.ToString(), (fields) =>
+            Comm.Exchange(request.ToString(), (fields) =>
             {
                 if (fields[0].Value != "RESULT")
                 {
@@ -160,7 +159,7 @@ namespace JetCode
             {
                 get
                 {
-                    return Value.ToString(Format, CultureInfo.InvariantCulture); ;
+                    return Value.ToString(Format, CultureInfo.InvariantCulture);
                 }
                 set
                 {
