@@ -272,9 +272,9 @@ public partial class MainWindow : INotifyPropertyChanged
         DataContext = this;
         InjectorBox.TextFilter = SearchInjector;
 
-        var _appTitle = Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyTitleAttribute>().Title;
-        var _appVersion = Assembly.GetExecutingAssembly().GetName().Version;
-        Title = string.Format($"{_appTitle} : version {_appVersion.Major}.{_appVersion.Minor}.{_appVersion.Build}");
+        var appTitle = Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyTitleAttribute>().Title;
+        var appVersion = Assembly.GetExecutingAssembly().GetName().Version;
+        Title = $"{appTitle} : version {appVersion.Major}.{appVersion.Minor}.{appVersion.Build}";
 
         UpdateControls();
 
@@ -648,12 +648,9 @@ public partial class MainWindow : INotifyPropertyChanged
     
     private IntPtr DeviceNotificationHandler(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled)
         {
-        const int WM_DEVICECHANGE = 0x0219;
-        const uint DBT_DEVTYP_PORT = 3;
-
         handled = false;
 
-        if (msg == WM_DEVICECHANGE)
+        if (msg == (int)WinAPI.WM.DEVICECHANGE)
             switch ((User32API.DBT)(int)wparam)
                 {
                 case User32API.DBT.DEVNODES_CHANGED:
@@ -668,7 +665,7 @@ public partial class MainWindow : INotifyPropertyChanged
                 case User32API.DBT.DEVICEARRIVAL:
                     {
                     var h = (User32API.DevBroadcastHdr)Marshal.PtrToStructure(lparam, typeof(User32API.DevBroadcastHdr));
-                    if (h.DeviceType != DBT_DEVTYP_PORT)
+                    if (h.DeviceType != (uint)User32API.DBT_DEVTYP.PORT)
                         break;
 
                     var v = (User32API.DevBroadcastPort)Marshal.PtrToStructure(lparam, typeof(User32API.DevBroadcastPort));
@@ -687,7 +684,7 @@ public partial class MainWindow : INotifyPropertyChanged
                 case User32API.DBT.DEVICEREMOVECOMPLETE:
                     {
                     var h = (User32API.DevBroadcastHdr)Marshal.PtrToStructure(lparam, typeof(User32API.DevBroadcastHdr));
-                    if (h.DeviceType != DBT_DEVTYP_PORT)
+                    if (h.DeviceType != (uint)User32API.DBT_DEVTYP.PORT)
                         break;
 
                     var v = (User32API.DevBroadcastPort)Marshal.PtrToStructure(lparam, typeof(User32API.DevBroadcastPort));
