@@ -13,15 +13,15 @@ namespace JetCode
 		/// match.
 		/// </summary>
 		public static readonly Dictionary<string,Factory> Delphi = new Dictionary<string,Factory>() {
-			{"HODI",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"ouCC",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"ahCX",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"acVE",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"ak/B",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"HOEL",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"ARQC",new Code.Delphi.epXXXX_TwoCharacterTheftProtection(222,170,150,70,1,3000,.9f)},
-			{"EJBR",new Code.Delphi.ABXX_InjectionLevel_tbl_g_ThorS31()},
-			{"EJBD",new Code.Delphi.ABXX_InjectionLevel_tbl_g_ThorS31()},
+			{"HODI",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"ouCC",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"ahCX",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"acVE",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"ak/B",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"HOEL",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"ARQC",new Code.Delphi.HODI(222,170,150,70,1,3000,.9f)},
+			{"EJBR",new Code.Delphi.EJBR()},
+			{"EJBD",new Code.Delphi.EJBR()},
 		};
 		/// <summary>
 		/// Both the short prefixes and the full part numbers are keys, so a lookup succeeds with
@@ -69,16 +69,16 @@ namespace JetCode
 			{"SID807",new Code.Siemens.SID807(102)},
 			{"SID807_B",new Code.Siemens.SID807(102)},
 			{"SID807_C",new Code.Siemens.SID807(102)},
-			{"A2C53010571-105",new Code.Siemens.EPXXXX_May92_Intermediate()},
-			{"A2C53010571-111",new Code.Siemens.EPXXXX_May92_Intermediate()},
-			{"A2C20000335-103",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E87C15220_003",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E87C15220_103",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E87C15220_103_B",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E88C15220_003",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E88C15220_053",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E88C15220_103",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
-			{"E88C15220_103_B",new Code.Siemens.EPXX_May92_Intermediate_2byte()},
+			{"A2C53010571-105",new Code.Siemens.A2C53010571()},
+			{"A2C53010571-111",new Code.Siemens.A2C53010571()},
+			{"A2C20000335-103",new Code.Siemens.A2C20000335_103()},
+			{"E87C15220_003",new Code.Siemens.A2C20000335_103()},
+			{"E87C15220_103",new Code.Siemens.A2C20000335_103()},
+			{"E87C15220_103_B",new Code.Siemens.A2C20000335_103()},
+			{"E88C15220_003",new Code.Siemens.A2C20000335_103()},
+			{"E88C15220_053",new Code.Siemens.A2C20000335_103()},
+			{"E88C15220_103",new Code.Siemens.A2C20000335_103()},
+			{"E88C15220_103_B",new Code.Siemens.A2C20000335_103()},
 		};
 		/// <summary>
 		/// Each part number has its own routine class, although both receive the same constructor

@@ -28,15 +28,15 @@ namespace JetCode
 			/// All seven arguments go to DELPHI.C2I.1 as its individualdata; the first four are the
 			/// pressure labels of its trims.
 			/// </summary>
-			public class epXXXX_TwoCharacterTheftProtection : Routine
+			public class HODI : Routine
 			{
-				public epXXXX_TwoCharacterTheftProtection(int pressure1, int pressure2, int pressure3, int pressure4, int data5, int data6, float data7)
+				public HODI(int pressure1, int pressure2, int pressure3, int pressure4, int data5, int data6, float data7)
 					: base(DelphiCode_C2I_1.GetFactory(new object[] { pressure1, pressure2, pressure3, pressure4, data5, data6, data7 })) { }
 			}
 
-			public class ABXX_InjectionLevel_tbl_g_ThorS31 : Routine
+			public class EJBR : Routine
 			{
-				public ABXX_InjectionLevel_tbl_g_ThorS31() : base(DelphiCode_C4I.GetFactory()) { }
+				public EJBR() : base(DelphiCode_C4I.GetFactory()) { }
 			}
 		}
 
@@ -71,8 +71,8 @@ namespace JetCode
 			public class A2C2012 : Routine { public A2C2012() : base(SiemensCode_ABC6_1d.GetFactory()) { } }
 			public class _7387794N_94 : Routine { public _7387794N_94() : base(SiemensCode_ABC6_1e.GetFactory()) { } }
 			public class SID807 : Routine { public SID807(int n) : base(SiemensCode_ABC9_1a.GetFactory()) { } }
-			public class EPXXXX_May92_Intermediate : Routine { public EPXXXX_May92_Intermediate() : base(SiemensCode_ABC6_2f.GetFactory()) { } }
-			public class EPXX_May92_Intermediate_2byte : Routine { public EPXX_May92_Intermediate_2byte() : base(SiemensCode_ABC6_4e.GetFactory()) { } }
+			public class A2C53010571 : Routine { public A2C53010571() : base(SiemensCode_ABC6_2f.GetFactory()) { } }
+			public class A2C20000335_103 : Routine { public A2C20000335_103() : base(SiemensCode_ABC6_4e.GetFactory()) { } }
 		}
 
 		/// <summary>
