@@ -1,4 +1,3 @@
-using System.Windows;
 using static JetCode.Code;
 using System.Collections.Generic;
 
