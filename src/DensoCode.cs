@@ -93,7 +93,7 @@ namespace JetCode
         Name = "DENSO.HEX16.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P06", Info1 = $"{individualdata[11]} bar", Info2 = $"{individualdata[12]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P05", Info1 = $"{individualdata[9]} bar", Info2 = $"{individualdata[10]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P04", Info1 = $"{individualdata[7]} bar", Info2 = $"{individualdata[8]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
@@ -133,7 +133,7 @@ namespace JetCode
         Name = "DENSO.HEX24.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P10", Info1 = $"{individualdata[19]} bar", Info2 = $"{individualdata[20]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P09", Info1 = $"{individualdata[17]} bar", Info2 = $"{individualdata[18]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P08", Info1 = $"{individualdata[15]} bar", Info2 = $"{individualdata[16]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
@@ -173,7 +173,7 @@ namespace JetCode
         Name = "DENSO.HEX30.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P06", Info1 = $"{individualdata[11]} bar", Info2 = $"{individualdata[12]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P05", Info1 = $"{individualdata[9]} bar", Info2 = $"{individualdata[10]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P04", Info1 = $"{individualdata[7]} bar", Info2 = $"{individualdata[8]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
@@ -215,7 +215,7 @@ namespace JetCode
         Name = "DENSO.HEX30.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P07", Info1 = $"{individualdata[13]} bar", Info2 = $"{individualdata[14]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P06", Info1 = $"{individualdata[11]} bar", Info2 = $"{individualdata[12]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P05", Info1 = $"{individualdata[9]} bar", Info2 = $"{individualdata[10]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
@@ -258,7 +258,7 @@ namespace JetCode
         Name = "DENSO.HEX30.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P07", Info1 = $"{individualdata[11]} bar", Info2 = $"{individualdata[12]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P06", Info1 = $"{individualdata[9]} bar", Info2 = $"{individualdata[10]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P05", Info1 = $"{individualdata[7]} bar", Info2 = $"{individualdata[8]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
@@ -300,7 +300,7 @@ namespace JetCode
         Name = "DENSO.HEX30.1",
         Parameters = new Parameter.Data[]
         {
-          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = -128, Max = 127, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
+          new Parameter.Data { Show = false, Name = "N", Info1 = "", Info2 = "", Min = sbyte.MinValue, Max = sbyte.MaxValue, Step = 1, Default = (sbyte)(int)individualdata[0], Unit = "", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P08", Info1 = $"{individualdata[15]} bar", Info2 = $"{individualdata[16]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P07", Info1 = $"{individualdata[13]} bar", Info2 = $"{individualdata[14]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
           new Parameter.Data { Show = true, Name = "P06", Info1 = $"{individualdata[11]} bar", Info2 = $"{individualdata[12]} µs", Min = -105, Max = +105, Step = 1, Default = 0, Unit = "µs", Format = "+0;-0;0" },
