@@ -75,11 +75,11 @@ namespace JetCode
                 };
                 Port.Open();
 
-                var message_ = new Message();
-                message_.Received += handler;
+                var reply = new Message();
+                reply.Received += handler;
                 // This handler is attached after the caller's handler, so an ERROR line reaches
                 // the caller first and then stops the loop.
-                message_.Received += fields => { if (fields[0].Name == "ERROR") throw new ErrorMessageException(fields[0].Value); };
+                reply.Received += fields => { if (fields[0].Name == "ERROR") throw new ErrorMessageException(fields[0].Value); };
 
                 var bytes = Encoding.UTF8.GetBytes($"# {message}\r\n");
                 // The message is written in chunks of up to 64 bytes with a 5 ms pause between
@@ -94,7 +94,7 @@ namespace JetCode
                 // port failure.
                 while (true)
                 {
-                    message_.ProcessInput((byte)Port.ReadByte());
+                    reply.ProcessInput((byte)Port.ReadByte());
                 }
             }
             catch (FinishException)
